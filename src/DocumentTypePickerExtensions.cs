@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using umbraco.cms.businesslogic.web;
-using umbraco.cms.businesslogic.relation;
 
 namespace Velririx.DocumentTypePicker {
     public static class DocumentTypePickerExtensions {
