@@ -109,8 +109,7 @@ namespace Velririx.DocumentTypePicker
                 // A drop-down keeps only the first stored value; for "1,2" only "1" is selected.
                 if (ListType == "ddl") selectedDocTypes = selectedDocTypes.Take(1).ToList();
 
-                foreach (var item in documentTypeList.Items) {
-                    ListItem li = (ListItem)item;
+                foreach (ListItem li in documentTypeList.Items) {
                     if (selectedDocTypes.Contains(li.Value)) li.Selected = true;
                 }
             }
@@ -119,9 +118,7 @@ namespace Velririx.DocumentTypePicker
         private string GetSelectedDocumentTypes() {
             StringBuilder sb = new StringBuilder();
 
-            foreach (var item in documentTypeList.Items) {
-                ListItem li = (ListItem)item;
-
+            foreach (ListItem li in documentTypeList.Items) {
                 if (li.Selected) sb.Append(li.Value + ",");
             }
 
